@@ -383,7 +383,7 @@ namespace KittVehicle
         void DisplayText(string text)
         {
             Function.Call(Hash._SET_NOTIFICATION_TEXT_ENTRY, "STRING");
-            Function.Call(Hash.ADD_TEXT_COMPONENT_SUBSTRING_PLAYER_NAME, text);
+            Function.Call(Hash._ADD_TEXT_COMPONENT_STRING, text);
             Function.Call(Hash._DRAW_NOTIFICATION, false, false);
         }
 

@@ -371,7 +371,7 @@ namespace KittVehicle
         /// </summary>
         private bool findWaypoint()
         {
-            int _blipFlag = Function.Call<int>(Hash.GET_WAYPOINT_BLIP_ENUM_ID);//获取路径点标记ID
+            int _blipFlag = Function.Call<int>(Hash._GET_BLIP_INFO_ID_ITERATOR);//获取路径点标记ID
             Blip b = Function.Call<Blip>(Hash.GET_FIRST_BLIP_INFO_ID, _blipFlag);
             while (Function.Call<bool>(Hash.DOES_BLIP_EXIST, b))
             {
@@ -400,7 +400,7 @@ namespace KittVehicle
             }
             // This must come right before the start call, because it selects the asset for the
             // next particle call.
-            Function.Call(Hash.USE_PARTICLE_FX_ASSET, asset);
+            Function.Call(Hash._SET_PTFX_ASSET_NEXT_CALL, asset);
             // The returned handle is discarded, so the effect can only be stopped by removing all
             // effects from the entity.
             Function.Call<int>(Hash.START_PARTICLE_FX_LOOPED_ON_ENTITY, ptfx, e, 0, 0, 0, 0, 0, 0, scale, 0, 0, 0);

@@ -20,7 +20,7 @@ namespace KittVehicle
             while (!Function.Call<bool>(Hash.HAS_NAMED_PTFX_ASSET_LOADED, asset))
                 Script.Wait(0);
             // Must come directly before the start call, which draws from the asset chosen here.
-            Function.Call(Hash.USE_PARTICLE_FX_ASSET, asset);
+            Function.Call(Hash._SET_PTFX_ASSET_NEXT_CALL, asset);
             Function.Call<int>((Hash)0x1AE42C1660FD6517UL, ptfx, e, position.X, position.Y, position.Z, rotation.X, rotation.Y, rotation.Z, scale, 0, 0, 0);
         }
 
@@ -30,7 +30,7 @@ namespace KittVehicle
             Function.Call(Hash.REQUEST_NAMED_PTFX_ASSET, asset);
             while (!Function.Call<bool>(Hash.HAS_NAMED_PTFX_ASSET_LOADED, asset))
                 Script.Wait(0);
-            Function.Call(Hash.USE_PARTICLE_FX_ASSET, asset);
+            Function.Call(Hash._SET_PTFX_ASSET_NEXT_CALL, asset);
             Function.Call<int>(Hash.START_PARTICLE_FX_NON_LOOPED_ON_ENTITY, ptfx, e, position.X, position.Y, position.Z, rotation.X, rotation.Y, rotation.Z, scale, 0, 0, 0);
 
         }

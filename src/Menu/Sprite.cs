@@ -25,6 +25,9 @@ namespace KittVehicle.Menu
             Color = color;
         }
 
+        public Sprite(string textureD, string textureN, Point position, Size size)
+            : this(textureD, textureN, new Vector2(position.X, position.Y), size, Color.White) { }
+
         public void Draw()
         {
             // DRAW_SPRITE takes screen fractions, so pixel size divides by UI.WIDTH and UI.HEIGHT;

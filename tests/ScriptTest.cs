@@ -1,0 +1,39 @@
+using System;
+using System.Windows.Forms;
+using System.Windows.Media;
+using GTA;
+using KittVehicle;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace KittVehicle.Tests
+{
+    /// <summary>A new world with the script created in it as the host does, one frame run; its timers end with the test.</summary>
+    public abstract class ScriptTest : IDisposable
+    {
+        protected readonly KittScript Kitt;
+
+        protected ScriptTest()
+        {
+            MediaPlayer.Record.Clear();
+            Kitt = Host.Start<KittScript>();
+            Host.Frames(0);
+        }
+
+        protected void Key(Keys key)
+        {
+            Host.Press(key);
+            Host.Frames(0);
+            Host.Release(key);
+        }
+
+        public void Dispose()
+        {
+            foreach (var field in typeof(KittScript).GetFields())
+            {
+                (field.GetValue(Kitt) as Timer)?.Dispose();
+            }
+        }
+    }
+}
