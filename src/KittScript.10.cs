@@ -1,0 +1,159 @@
+using System;
+using System.Drawing;
+using System.IO;
+using System.Windows.Forms;
+using System.Windows.Media;
+using GTA;
+using GTA.Math;
+using GTA.Native;
+using Color = System.Drawing.Color;
+
+namespace KittVehicle
+{
+    public partial class KittScript : Script
+    {
+        /// <summary>
+        /// The start. The host runs in the game folder, so the settings are read from scripts\KittVehicle.ini
+        /// under the current directory; then every timer is started with its handler and both menus are built.
+        /// </summary>
+        public KittScript()
+        {
+            GamePath = Directory.GetCurrentDirectory();
+            iniFile = ScriptSettings.Load(GamePath + @"\scripts\KittVehicle.ini");
+            Menu_Key = iniFile.GetValue("HOTKEYS", "Menu_Key", Keys.F5);
+            Transform_Key = iniFile.GetValue("HOTKEYS", "Transform_Key", Keys.F6);
+            MENU_UP_Key = iniFile.GetValue("HOTKEYS", "MENU_UP_Key", Keys.NumPad8);
+            MENU_DOWN_Key = iniFile.GetValue("HOTKEYS", "MENU_DOWN_Key", Keys.NumPad2);
+            MENU_RETURN_Key = iniFile.GetValue("HOTKEYS", "MENU_RETURN_Key", Keys.NumPad5);
+            Camouflage_Key = iniFile.GetValue("HOTKEYS", "Camouflage_Key", Keys.F7);
+            SSC_Key = iniFile.GetValue("HOTKEYS", "SSC_Key", Keys.F8);
+            Rocket_Key = iniFile.GetValue("HOTKEYS", "Rocket_Key", Keys.F9);
+            Autocruise_Key = iniFile.GetValue("HOTKEYS", "Autocruise_Key", Keys.F11);
+            ScannerSound = iniFile.GetValue("SETTINGS", "ScannerSound", true);
+            SoundEffects = iniFile.GetValue("SETTINGS", "SoundEffects", true);
+            SoundVolume = iniFile.GetValue("SETTINGS", "SoundVolume", 0.5);
+            DLC = iniFile.GetValue("SETTINGS", "DLC", false);
+            DLCSetting = iniFile.GetValue("SETTINGS", "DLCSetting", false);
+            Pilot = iniFile.GetValue("SETTINGS", "Pilot", false);
+
+            FollowTimer = StartTimer(1000, followTimerTick);
+            scannerTimer = StartTimer(1000, scannerTick);
+
+            menu = BuildMenu(new[] { "K.I.T.T 2000", "K.I.T.T 3000" }, 310, out menuItem, out menuText);
+            // modeMenu() writes the captions of the mode menu each time it draws it.
+            menu2 = BuildMenu(new[] { "", "", "", "" }, 290, out menu2Item, out menu2Text);
+
+            Tick += OnTick;
+            KeyDown += OnKeyDown;
+        }
+
+        private System.Windows.Forms.Timer StartTimer(int interval, EventHandler handler)
+        {
+            var started = new System.Windows.Forms.Timer();
+            started.Interval = interval;
+            started.Tick += handler;
+            started.Start();
+            return started;
+        }
+
+        /// <summary>
+        /// The rows stand right under the 73-pixel banner drawn at (500, 170), 30 pixels each.
+        /// </summary>
+        private UIContainer BuildMenu(string[] captions, int width, out UIRectangle[] items, out UIText[] texts)
+        {
+            items = new UIRectangle[captions.Length];
+            texts = new UIText[captions.Length];
+            for (int i = 0; i < captions.Length; i++)
+            {
+                items[i] = new UIRectangle(new Point(500, 243 + i * 30), new Size(width, 30), Color.FromArgb(150, 0, 0, 0));
+                texts[i] = new UIText(captions[i], new Point(510, 246 + i * 30), 0.4f);
+            }
+            return new UIContainer(new Point(500, 243), new Size(width, captions.Length * 30), Color.FromArgb(100, 0, 0, 0));
+        }
+
+        private void OnTick(object sender, EventArgs e)
+        {
+            player = Game.Player.Character;
+            if (menuActive == true)
+            {
+                createMenu();
+            }
+            // The hidden driver hands KITT over once it is within 10 m of the player; until then it is sent
+            // to the player's current position each time the follow countdown runs out.
+            if (called == true)
+            {
+                if (KITT.Position.DistanceTo(player.Position) < 10f)
+                {
+                    called = false;
+                    pKITT.Delete();
+                    pedNeeded = false;
+                    PlaySound(mediaPlayer5);
+                }
+                else if (FollowTimerBool == true)
+                {
+                    pKITT.Task.DriveTo(KITT, player.Position, 5f, 20f);
+                    FollowTimerBool = false;
+                    followTime = 5;
+                }
+            }
+            if (KITT != null && scannerPlay == true && mediaPlayer2 != null)
+            {
+                PlaySound(mediaPlayer2);
+                scannerPlay = false;
+                scannerTime = 3;
+            }
+        }
+
+        private void OnKeyDown(object sender, KeyEventArgs e)
+        {
+            if (e.KeyCode == Menu_Key && KITT == null)
+            {
+                menuActive = !menuActive;
+            }
+            else if (menuActive == true)
+            {
+                menuIndex = MoveIndex(e.KeyCode, menuIndex, menuItem.Length);
+                if (e.KeyCode == MENU_RETURN_Key)
+                {
+                    menuActive = false;
+                    if (menuIndex == 0)
+                    {
+                        versionOne();
+                    }
+                    else
+                    {
+                        versionTwo();
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// MENU_UP and MENU_DOWN move the selection one row, and stop at the first and the last row.
+        /// </summary>
+        private int MoveIndex(Keys key, int index, int count)
+        {
+            if (key == MENU_UP_Key && index > 0)
+            {
+                return index - 1;
+            }
+            if (key == MENU_DOWN_Key && index < count - 1)
+            {
+                return index + 1;
+            }
+            return index;
+        }
+
+        /// <summary>
+        /// Plays a sound from its start, if its player was loaded.
+        /// </summary>
+        private void PlaySound(MediaPlayer sound)
+        {
+            if (sound != null)
+            {
+                sound.Stop();
+                sound.Play();
+            }
+        }
+    }
+}
