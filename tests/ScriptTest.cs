@@ -28,6 +28,24 @@ namespace KittVehicle.Tests
             Host.Release(key);
         }
 
+        /// <summary>Summons KITT from the style menu, lets it arrive and, unless told not to, puts the player at the wheel.</summary>
+        protected Vehicle Summon(bool styleTwo, bool enter = true)
+        {
+            Key(Kitt.Menu_Key);
+            if (styleTwo)
+            {
+                Key(Kitt.MENU_DOWN_Key);
+            }
+            Key(Kitt.MENU_RETURN_Key);
+            Host.Arrive();
+            Host.Frames(0);
+            if (enter)
+            {
+                Host.Enter(Kitt.KITT);
+            }
+            return Kitt.KITT;
+        }
+
         public void Dispose()
         {
             foreach (var field in typeof(KittScript).GetFields())

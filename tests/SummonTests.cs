@@ -1,4 +1,3 @@
-using System.Linq;
 using System.Windows.Media;
 using GTA;
 using Xunit;
@@ -15,9 +14,10 @@ namespace KittVehicle.Tests
             Key(Kitt.MENU_RETURN_Key);
             Host.Frames(50);
 
+            Assert.False(Kitt.menuActive);
             Assert.Equal("dominator", Kitt.KITT.Model.ToString());
             Assert.Equal(225, Kitt.KITT.CurrentBlip.SpriteId);
-            Assert.Contains(Host.Log, l => l.StartsWith(Kitt.pKITT + " Task.DriveTo(" + Kitt.KITT));
+            Assert.Contains(Kitt.pKITT + " Task.DriveTo(" + Kitt.KITT + ", " + Game.Player.Character.Position + ", 5, 20)", Host.Log);
             Assert.Same(Kitt.pKITT, Kitt.KITT.GetPedOnSeat(VehicleSeat.Driver));
             Assert.False(Kitt.pKITT.IsVisible);
 
@@ -28,6 +28,36 @@ namespace KittVehicle.Tests
             Assert.Null(Kitt.KITT.GetPedOnSeat(VehicleSeat.Driver));
             Assert.Contains("Play K3000Intro.wav", MediaPlayer.Record);
             Assert.Contains("Play K3000Scanner.wav", MediaPlayer.Record);
+        }
+
+        [Fact]
+        public void MenuKeyOpensNoMenuOnceKittExists()
+        {
+            Summon(styleTwo: false);
+            Assert.Equal("ruiner", Kitt.KITT.Model.ToString());
+
+            Key(Kitt.Menu_Key);
+            Assert.False(Kitt.menuActive);
+        }
+
+        [Fact]
+        public void AddOnModelIsUsedOnlyWhenInstalled()
+        {
+            Kitt.DLC = Kitt.DLCSetting = true;
+            Summon(styleTwo: true);
+            Assert.Equal("dominator", Kitt.KITT.Model.ToString());
+            Assert.Contains("DLC ~r~安裝不正确           ", Host.Feed);
+            Assert.False(Kitt.DLC || Kitt.DLCSetting);
+        }
+
+        [Fact]
+        public void InstalledAddOnModelIsSummoned()
+        {
+            Host.Addon("knight");
+            Kitt.DLC = Kitt.DLCSetting = true;
+            Summon(styleTwo: true);
+            Assert.Equal("knight", Kitt.KITT.Model.ToString());
+            Assert.True(Kitt.DLC && Kitt.DLCSetting);
         }
     }
 }
