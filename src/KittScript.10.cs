@@ -38,6 +38,8 @@ namespace KittVehicle
 
             FollowTimer = StartTimer(1000, followTimerTick);
             scannerTimer = StartTimer(1000, scannerTick);
+            TMenuTimer = StartTimer(100, TMenuTick);
+            TransformTimer = StartTimer(500, TransformTimerTick);
 
             menu = BuildMenu(new[] { "K.I.T.T 2000", "K.I.T.T 3000" }, 310, out menuItem, out menuText);
             // modeMenu() writes the captions of the mode menu each time it draws it.
@@ -78,6 +80,10 @@ namespace KittVehicle
             {
                 createMenu();
             }
+            if (menu2Active == true)
+            {
+                modeMenu();
+            }
             // The hidden driver hands KITT over once it is within 10 m of the player; until then it is sent
             // to the player's current position each time the follow countdown runs out.
             if (called == true)
@@ -101,6 +107,31 @@ namespace KittVehicle
                 PlaySound(mediaPlayer2);
                 scannerPlay = false;
                 scannerTime = 3;
+            }
+            // Each flag that TransformTimerTick sets is handed to its mode once.
+            if (AttackTransformation == true)
+            {
+                AttackTransformation = false;
+                attackModeM();
+                if (attackMode == true)
+                {
+                    PlaySound(mediaPlayer7);
+                }
+            }
+            if (Mode4x4Transformation == true)
+            {
+                Mode4x4Transformation = false;
+                Mode4x4M();
+            }
+            if (OldschoolTransformation == true)
+            {
+                OldschoolTransformation = false;
+                ModeOldschoolM();
+            }
+            if (PoliceTransformation == true)
+            {
+                PoliceTransformation = false;
+                ModePoliceM();
             }
         }
 
@@ -126,6 +157,40 @@ namespace KittVehicle
                     }
                 }
             }
+            else if (menu2Active == true)
+            {
+                menu2Index = MoveIndex(e.KeyCode, menu2Index, menu2Item.Length);
+                if (e.KeyCode == MENU_RETURN_Key)
+                {
+                    menu2Active = false;
+                    StartTransformation(menu2Index + 1);
+                }
+            }
+            else if (KITT != null)
+            {
+                // Style 2 chooses its mode from the mode menu; style 1 has only Super Pursuit (Transformation 1).
+                if (e.KeyCode == Transform_Key && kVersion == 2)
+                {
+                    menu2Active = true;
+                    TMenuBool = true;
+                    TMenutime = 1;
+                }
+                else if (e.KeyCode == Transform_Key)
+                {
+                    StartTransformation(1);
+                }
+            }
+        }
+
+        /// <summary>
+        /// TransformTimerTick counts TransformTime down and then sets the flag of this Transformation.
+        /// </summary>
+        private void StartTransformation(int mode)
+        {
+            Transformation = mode;
+            Transforming = true;
+            TransformTime = 2;
+            PlaySound(mediaPlayer);
         }
 
         /// <summary>
