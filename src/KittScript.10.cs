@@ -40,6 +40,7 @@ namespace KittVehicle
             scannerTimer = StartTimer(1000, scannerTick);
             TMenuTimer = StartTimer(100, TMenuTick);
             TransformTimer = StartTimer(500, TransformTimerTick);
+            CamouflageTimer = StartTimer(10, CamouflageTimerTick);
 
             menu = BuildMenu(new[] { "K.I.T.T 2000", "K.I.T.T 3000" }, 310, out menuItem, out menuText);
             // modeMenu() writes the captions of the mode menu each time it draws it.
@@ -179,7 +180,32 @@ namespace KittVehicle
                 {
                     StartTransformation(1);
                 }
+                if (e.KeyCode == Camouflage_Key)
+                {
+                    Camouflage = true;
+                    if (InCamouflage == false)
+                    {
+                        CamouflagColor = NearestColor();
+                    }
+                }
             }
+        }
+
+        /// <summary>
+        /// The custom primary colour of the nearest other vehicle within 50 m of KITT, kept in NearestVehicle;
+        /// grey (55, 55, 55) when there is none.
+        /// </summary>
+        private Color NearestColor()
+        {
+            NearestVehicle = null;
+            foreach (Vehicle nearby in World.GetNearbyVehicles(KITT.Position, 50f))
+            {
+                if (nearby != KITT && (NearestVehicle == null || nearby.Position.DistanceTo(KITT.Position) < NearestVehicle.Position.DistanceTo(KITT.Position)))
+                {
+                    NearestVehicle = nearby;
+                }
+            }
+            return NearestVehicle != null ? NearestVehicle.CustomPrimaryColor : Color.FromArgb(55, 55, 55);
         }
 
         /// <summary>

@@ -51,10 +51,8 @@ namespace KittVehicle
                     {
                         KITT.CustomPrimaryColor = Color.FromArgb(KITT.CustomPrimaryColor.R, KITT.CustomPrimaryColor.G, KITT.CustomPrimaryColor.B - 1);
                     }
-                    // CompareTo on two bytes returns only -1, 0 or 1, so each Abs(...) < 10 always
-                    // holds and this block runs on the first tick that reaches it, not when the
-                    // colour is within 10 of the target.
-                    if (Math.Abs(KITT.CustomPrimaryColor.R.CompareTo(CamouflagColor.R)) < 10 && Math.Abs(KITT.CustomPrimaryColor.G.CompareTo(CamouflagColor.G)) < 10 && Math.Abs(KITT.CustomPrimaryColor.B.CompareTo(CamouflagColor.B)) < 10)
+                    // The fade ends once every channel is within 10 of the target.
+                    if (Math.Abs(KITT.CustomPrimaryColor.R - CamouflagColor.R) < 10 && Math.Abs(KITT.CustomPrimaryColor.G - CamouflagColor.G) < 10 && Math.Abs(KITT.CustomPrimaryColor.B - CamouflagColor.B) < 10)
                     {
                         // The grey target (55, 55, 55) ends with the car set to black custom paint
                         // plus stock silver and steel colours instead of keeping the faded grey.
@@ -106,9 +104,8 @@ namespace KittVehicle
                         {
                             KITT.CustomPrimaryColor = Color.FromArgb(KITT.CustomPrimaryColor.R, KITT.CustomPrimaryColor.G, KITT.CustomPrimaryColor.B - 1);
                         }
-                        // Color.Black is (0, 0, 0), so this check is always true as well and the
-                        // fade ends on the same tick the last step is taken.
-                        if (Math.Abs(KITT.CustomPrimaryColor.R.CompareTo(Color.Black.R)) < 10 && Math.Abs(KITT.CustomPrimaryColor.G.CompareTo(Color.Black.G)) < 10 && Math.Abs(KITT.CustomPrimaryColor.B.CompareTo(Color.Black.B)) < 10)
+                        // The fade back ends once every channel is within 10 of black.
+                        if (Math.Abs(KITT.CustomPrimaryColor.R - Color.Black.R) < 10 && Math.Abs(KITT.CustomPrimaryColor.G - Color.Black.G) < 10 && Math.Abs(KITT.CustomPrimaryColor.B - Color.Black.B) < 10)
                         {
                             Camouflage = false;
                             InCamouflage = false;

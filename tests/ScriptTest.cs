@@ -28,6 +28,16 @@ namespace KittVehicle.Tests
             Host.Release(key);
         }
 
+        /// <summary>Runs frames until the condition holds, for at most the given time.</summary>
+        protected void FramesUntil(Func<bool> condition, int ms)
+        {
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            while (!condition() && clock.ElapsedMilliseconds < ms)
+            {
+                Host.Frames(0);
+            }
+        }
+
         /// <summary>Summons KITT from the style menu, lets it arrive and, unless told not to, puts the player at the wheel.</summary>
         protected Vehicle Summon(bool styleTwo, bool enter = true)
         {
