@@ -41,6 +41,10 @@ namespace KittVehicle
             TMenuTimer = StartTimer(100, TMenuTick);
             TransformTimer = StartTimer(500, TransformTimerTick);
             CamouflageTimer = StartTimer(10, CamouflageTimerTick);
+            // SSC starts ready; sscTick counts its countdown in seconds.
+            SSC = true;
+            sscText = true;
+            SSCTimer = StartTimer(1000, sscTick);
 
             menu = BuildMenu(new[] { "K.I.T.T 2000", "K.I.T.T 3000" }, 310, out menuItem, out menuText);
             // modeMenu() writes the captions of the mode menu each time it draws it.
@@ -187,6 +191,11 @@ namespace KittVehicle
                     {
                         CamouflagColor = NearestColor();
                     }
+                }
+                if (e.KeyCode == SSC_Key && SSC == true)
+                {
+                    SSC = false;
+                    sscTime = 10;
                 }
             }
         }
