@@ -45,6 +45,8 @@ namespace KittVehicle
             SSC = true;
             sscText = true;
             SSCTimer = StartTimer(1000, sscTick);
+            rocketDirTimer = StartTimer(50, rocketDirTimerH);
+            timer = StartTimer(100, rocketexp);
 
             menu = BuildMenu(new[] { "K.I.T.T 2000", "K.I.T.T 3000" }, 310, out menuItem, out menuText);
             // modeMenu() writes the captions of the mode menu each time it draws it.
@@ -197,6 +199,10 @@ namespace KittVehicle
                     SSC = false;
                     sscTime = 10;
                 }
+                if (e.KeyCode == Rocket_Key && player.CurrentVehicle == KITT)
+                {
+                    RocketKey();
+                }
             }
         }
 
@@ -215,6 +221,54 @@ namespace KittVehicle
                 }
             }
             return NearestVehicle != null ? NearestVehicle.CustomPrimaryColor : Color.FromArgb(55, 55, 55);
+        }
+
+        /// <summary>
+        /// With no rocket loaded, loads one at KITT's front (two side by side in attack mode); with one loaded,
+        /// fires it along KITT's heading. rocketexp explodes it when rocketTime runs out.
+        /// </summary>
+        private void RocketKey()
+        {
+            if (rocketLoaded == false)
+            {
+                rocket = LoadRocket(attackMode ? -0.4f : 0f);
+                rocketLoaded = true;
+                if (attackMode == true)
+                {
+                    rocket2 = LoadRocket(0.4f);
+                    rocket2Loaded = true;
+                }
+                PlaySound(mediaPlayer4);
+            }
+            else if (rocketFired == false)
+            {
+                FireRocket(rocket);
+                rocketFired = true;
+                rocketExploaded = false;
+                if (rocket2Loaded == true)
+                {
+                    FireRocket(rocket2);
+                    rocket2Fired = true;
+                    rocket2Exploaded = false;
+                }
+                rocketFDirection = KITT.Rotation;
+                rocketTime = 20;
+                PlaySound(mediaPlayer6);
+            }
+        }
+
+        private Prop LoadRocket(float offsetX)
+        {
+            Prop loaded = World.CreateProp(new Model("w_lr_rpg_rocket"), KITT.Position, false, false);
+            loaded.AttachTo(KITT, 0, new Vector3(offsetX, 2.2f, 0.3f), new Vector3(0f, 0f, 0f));
+            return loaded;
+        }
+
+        private void FireRocket(Prop fired)
+        {
+            fired.Detach();
+            PTFX(fired, "proj_rpg_trail", "core", 1.0);
+            fired.Velocity = RotationToDirection(KITT.Rotation) * 100f;
         }
 
         /// <summary>
