@@ -203,6 +203,10 @@ namespace KittVehicle
                 {
                     RocketKey();
                 }
+                if (e.KeyCode == Autocruise_Key && KITT.GetPedOnSeat(VehicleSeat.Driver) == player)
+                {
+                    Autocruise();
+                }
             }
         }
 
@@ -254,6 +258,27 @@ namespace KittVehicle
                 rocketFDirection = KITT.Rotation;
                 rocketTime = 20;
                 PlaySound(mediaPlayer6);
+            }
+        }
+
+        /// <summary>
+        /// Drives the player in KITT to the map waypoint, or, pressed while on the way, ends the drive.
+        /// </summary>
+        private void Autocruise()
+        {
+            if (drivingToWaypoint == true)
+            {
+                player.Task.ClearAll();
+                drivingToWaypoint = false;
+            }
+            else if (findWaypoint())
+            {
+                player.Task.DriveTo(KITT, waypoint, 10f, 40f);
+                drivingToWaypoint = true;
+            }
+            else
+            {
+                DisplayText("没有找到路径点          ");
             }
         }
 
