@@ -47,6 +47,7 @@ namespace KittVehicle
             SSCTimer = StartTimer(1000, sscTick);
             rocketDirTimer = StartTimer(50, rocketDirTimerH);
             timer = StartTimer(100, rocketexp);
+            swimTimer = StartTimer(10, swimTimerTick);
 
             menu = BuildMenu(new[] { "K.I.T.T 2000", "K.I.T.T 3000" }, 310, out menuItem, out menuText);
             // modeMenu() writes the captions of the mode menu each time it draws it.
@@ -139,6 +140,21 @@ namespace KittVehicle
             {
                 PoliceTransformation = false;
                 ModePoliceM();
+            }
+            // Going into the water gives swimTimerTick one forward push (driveWater); while in it with the player
+            // driving, each countdown it runs steers KITT.
+            if (KITT != null)
+            {
+                if (KITT.IsInWater == true && inWater == false)
+                {
+                    driveWater = true;
+                }
+                inWater = KITT.IsInWater;
+                if (inWater == true && player.CurrentVehicle == KITT && Swim == false)
+                {
+                    Swim = true;
+                    swimTime = 1;
+                }
             }
         }
 
