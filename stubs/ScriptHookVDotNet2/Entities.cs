@@ -85,7 +85,15 @@ namespace GTA
         }
 
         public Vector3 Rotation { get; set; }
-        public Vector3 Velocity { get; set; }
+        Vector3 velocity;
+
+        /// <summary>Setting it is logged, as the host's call of the native would be.</summary>
+        public Vector3 Velocity
+        {
+            get { return velocity; }
+            set { Host.Record(this + ".Velocity = " + value); velocity = value; }
+        }
+
         public bool IsInvincible { get; set; }
         public bool IsVisible { get; set; } = true;
         public bool IsInWater { get; internal set; }
