@@ -91,7 +91,7 @@ namespace GTA
         public Vector3 Velocity
         {
             get { return velocity; }
-            set { Host.Record(this + ".Velocity = " + value); velocity = value; }
+            set { Host.Log.Add(this + ".Velocity = " + value); velocity = value; }
         }
 
         public bool IsInvincible { get; set; }
@@ -224,7 +224,6 @@ namespace GTA
         public override Vector3 Position
         {
             get { return CurrentVehicle != null ? CurrentVehicle.Position : base.Position; }
-            set { base.Position = value; }
         }
 
         public bool IsInVehicle()
@@ -292,26 +291,26 @@ namespace GTA
 
         public void ClearAll()
         {
-            Host.Record(ped + " Task.ClearAll()");
+            Host.Log.Add(ped + " Task.ClearAll()");
             ped.DriveTarget = null;
         }
 
         public void ClearAllImmediately()
         {
-            Host.Record(ped + " Task.ClearAllImmediately()");
+            Host.Log.Add(ped + " Task.ClearAllImmediately()");
             ped.DriveTarget = null;
             ped.LeaveVehicle();
         }
 
         public void WarpIntoVehicle(Vehicle vehicle, VehicleSeat seat)
         {
-            Host.Record(ped + " Task.WarpIntoVehicle(" + vehicle + ", " + seat + ")");
+            Host.Log.Add(ped + " Task.WarpIntoVehicle(" + vehicle + ", " + seat + ")");
             ped.EnterVehicle(vehicle, seat);
         }
 
         public void DriveTo(Vehicle vehicle, Vector3 target, float radius, float speed)
         {
-            Host.Record(ped + " Task.DriveTo(" + vehicle + ", " + target + ", " + radius + ", " + speed + ")");
+            Host.Log.Add(ped + " Task.DriveTo(" + vehicle + ", " + target + ", " + radius + ", " + speed + ")");
             ped.DriveTarget = target;
         }
     }
@@ -335,12 +334,12 @@ namespace GTA
 
         public static void AddExplosion(Vector3 position, ExplosionType type, float radius, float cameraShake)
         {
-            Host.Record("World.AddExplosion(" + position + ", " + type + ", " + radius + ", " + cameraShake + ")");
+            Host.Log.Add("World.AddExplosion(" + position + ", " + type + ", " + radius + ", " + cameraShake + ")");
         }
 
         public static void AddOwnedExplosion(Ped ped, Vector3 position, ExplosionType type, float radius, float cameraShake)
         {
-            Host.Record("World.AddOwnedExplosion(" + ped + ", " + position + ", " + type + ", " + radius + ", " + cameraShake + ")");
+            Host.Log.Add("World.AddOwnedExplosion(" + ped + ", " + position + ", " + type + ", " + radius + ", " + cameraShake + ")");
         }
 
         public static Vehicle[] GetNearbyVehicles(Vector3 position, float radius)

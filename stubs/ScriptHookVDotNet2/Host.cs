@@ -135,11 +135,6 @@ namespace GTA
             Models[Game.GenerateHash(model)] = (model, typeof(Vehicle));
         }
 
-        internal static void Record(string line)
-        {
-            Log.Add(line);
-        }
-
         internal static Blip BlipOfSprite(int sprite)
         {
             return Blips.Where(b => b.SpriteId == sprite).Skip(BlipCursor).FirstOrDefault() ?? new Blip(0);

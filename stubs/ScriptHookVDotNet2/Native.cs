@@ -110,9 +110,10 @@ namespace GTA.Native
 
         static object Answer(Hash hash, object[] a)
         {
-            Vehicle vehicle = a.Length > 0 ? a[0] as Vehicle : null;
-            Blip blip = a.Length > 0 ? a[0] as Blip : null;
-            Model model = a.Length > 0 && a[0] is int modelHash ? new Model(modelHash) : a.Length > 0 && a[0] is Model m ? m : default(Model);
+            object first = a.Length > 0 ? a[0] : null;
+            Vehicle vehicle = first as Vehicle;
+            Blip blip = first as Blip;
+            Model model = first is int modelHash ? new Model(modelHash) : first is Model given ? given : default(Model);
             switch (hash)
             {
                 case Hash.REQUEST_MODEL:
