@@ -130,8 +130,8 @@ namespace KittVehicle
                     // Detach Minigun
                     if (minigunLoaded)
                     {
-                        // This assumes minigun2 exists whenever minigunLoaded is set in attack
-                        // mode, because the entry path above always creates it.
+                        // minigun2 exists whenever minigunLoaded is set in attack mode, because
+                        // both entry paths create it.
                         minigun.Delete();
                         minigun2.Delete();
                         minigun = World.CreateProp(new Model("prop_minigun_01"), new Vector3(Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z + 1f), false, false);
@@ -381,6 +381,16 @@ namespace KittVehicle
                         Scanner2.AttachTo(KITT, 0, new Vector3(-0.45f, 1.87f, 0.581f), new Vector3(0, 90, 15));
                     }
 
+
+                    // Load Minigun: the pair goes onto the new vehicle, as on the entry path above.
+                    if (minigunLoaded)
+                    {
+                        minigun.Delete();
+                        minigun = World.CreateProp(new Model("prop_minigun_01"), new Vector3(Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z + 1f), false, false);
+                        Function.Call(Hash.ATTACH_ENTITY_TO_ENTITY, minigun, KITT, 1, 0.5f, 1.5f, 0.85f, 0f, 0f, 90f, true, true, true, true, 1, true);
+                        minigun2 = World.CreateProp(new Model("prop_minigun_01"), new Vector3(Game.Player.Character.Position.X, Game.Player.Character.Position.Y, Game.Player.Character.Position.Z + 1f), false, false);
+                        Function.Call(Hash.ATTACH_ENTITY_TO_ENTITY, minigun2, KITT, 1, -0.5f, 1.5f, 0.85f, 0f, 0f, 90f, true, true, true, true, 1, true);
+                    }
 
                     KITT.IsInvincible = true;
                     KITT.CanBeVisiblyDamaged = false;
