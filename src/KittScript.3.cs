@@ -166,9 +166,10 @@ namespace KittVehicle
                 // The styling calls below go through the native interface and take the new vehicle
                 // as their first argument. The same call with differing small numbers selects
                 // different mod slots and values.
-                Function.Call((Hash)0x1F2AA07F00B3217A, new InputArgument[1]
+                Function.Call((Hash)0x1F2AA07F00B3217A, new InputArgument[2]
                 {
-                    KITT
+                    KITT,
+                    0
                 });
 
 
@@ -322,9 +323,10 @@ namespace KittVehicle
                 }
                 KITT.Velocity = speed;
 
-                Function.Call((Hash)0x1F2AA07F00B3217A, new InputArgument[1]
+                Function.Call((Hash)0x1F2AA07F00B3217A, new InputArgument[2]
                 {
-                    KITT
+                    KITT,
+                    0
                 });
 
 

@@ -153,7 +153,7 @@ namespace KittVehicle
                 KITT.Velocity = vel;
                 // A mod kit must be set before any SET_VEHICLE_MOD or TOGGLE_VEHICLE_MOD call
                 // takes effect.
-                Function.Call(GTA.Native.Hash.SET_VEHICLE_MOD_KIT, KITT); //настройка машины
+                Function.Call(GTA.Native.Hash.SET_VEHICLE_MOD_KIT, KITT, 0); //настройка машины
                 Function.Call(GTA.Native.Hash.SET_VEHICLE_WINDOW_TINT, KITT, 1);
 
                 Function.Call(GTA.Native.Hash.TOGGLE_VEHICLE_MOD, KITT, 12, 4);
@@ -257,7 +257,7 @@ namespace KittVehicle
 
 
 
-                Function.Call(GTA.Native.Hash.SET_VEHICLE_MOD_KIT, KITT);
+                Function.Call(GTA.Native.Hash.SET_VEHICLE_MOD_KIT, KITT, 0);
 
                
                 Function.Call(GTA.Native.Hash.SET_VEHICLE_WINDOW_TINT, KITT, 1);

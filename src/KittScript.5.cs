@@ -181,7 +181,7 @@ namespace KittVehicle
                 KITT.Velocity = decor;
                 // A mod kit must be set before SET_VEHICLE_MOD and TOGGLE_VEHICLE_MOD calls take
                 // effect.
-                Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT);
+                Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT, 0);
                 Function.Call(Hash.SET_VEHICLE_WINDOW_TINT, KITT, 1);
                 Function.Call(Hash.TOGGLE_VEHICLE_MOD, KITT, 12, 4);
                 Function.Call(Hash.SET_VEHICLE_STRONG, KITT, true);
@@ -281,7 +281,7 @@ namespace KittVehicle
                 }
 
                 KITT.Velocity = decor;
-                Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT);
+                Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT, 0);
                 Function.Call(Hash.SET_VEHICLE_WINDOW_TINT, KITT, 1);
                 Function.Call(Hash.TOGGLE_VEHICLE_MOD, KITT, 12, 4);
                 Function.Call(Hash.SET_VEHICLE_MOD, KITT, 2, 0);

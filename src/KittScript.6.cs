@@ -315,7 +315,7 @@ namespace KittVehicle
 
                     Function.Call((Hash)0x3B988190C0AA6C0B, KITT, false);
                     // The mod kit is set before the SET_VEHICLE_MOD and SetMod calls that follow.
-                    Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT);
+                    Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT, 0);
                     Function.Call(Hash.SET_VEHICLE_WINDOW_TINT, KITT, 1);
                     Function.Call(Hash.TOGGLE_VEHICLE_MOD, KITT, 12, 4);
                     Function.Call(Hash.SET_VEHICLE_STRONG, KITT, false);

@@ -71,7 +71,7 @@ namespace KittVehicle
             myLib.Color = BlipColor.Red;
             // hasBlib records that this car now carries a blip.
             hasBlib = true;
-            Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT);
+            Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT, 0);
             Function.Call(Hash.SET_VEHICLE_WINDOW_TINT, KITT, 1);
             Function.Call(Hash.TOGGLE_VEHICLE_MOD, KITT, 12, 4);
             KITT.SetMod(VehicleMod.Spoilers, 0, true);
@@ -195,7 +195,7 @@ namespace KittVehicle
             Function.Call(Hash.SET_BLIP_SPRITE, myLib, 225);
             myLib.Color = BlipColor.Red;
             hasBlib = true;
-            Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT);
+            Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT, 0);
             Function.Call(Hash.SET_VEHICLE_WINDOW_TINT, KITT, 1);
             Function.Call(Hash.TOGGLE_VEHICLE_MOD, KITT, 12, 4);
             Function.Call(Hash.SET_VEHICLE_MOD, KITT, 2, 0);
