@@ -124,8 +124,9 @@ namespace KittVehicle
 
                 KITT.IsDriveable = true;
 
-                // A blip is only added when the player is not already sitting in the new vehicle.
-                if (player.IsInVehicle() && player.IsInVehicle() && player.CurrentVehicle == KITT)
+                // A blip is only added when the player is not one of the occupants that are warped
+                // into the new vehicle below.
+                if (driver == player || passenger == player)
                 {
                 }
                 else

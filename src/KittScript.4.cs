@@ -121,8 +121,9 @@ namespace KittVehicle
 
 
 
-                // The map marker is added only when the player is not already driving the new car.
-                if (!player.IsInVehicle() || player.IsInVehicle() && player.CurrentVehicle != KITT)
+                // The map marker is added only when the player is not one of the occupants that are
+                // warped into the new car below.
+                if (passenger != player && passenger2 != player)
                 {
                     KITT.AddBlip();
                     var blib = Function.Call<Blip>(GTA.Native.Hash.GET_BLIP_FROM_ENTITY, KITT);

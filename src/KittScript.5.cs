@@ -147,9 +147,9 @@ namespace KittVehicle
 
 
 
-                // The blip is added only when the player is not driving the new car. At this point
-                // nobody has been warped in yet, so this check nearly always passes.
-                if (!player.IsInVehicle() || (player.IsInVehicle() && player.CurrentVehicle != KITT))
+                // The blip is added only when the player is not one of the occupants that are
+                // warped into the new car below.
+                if (dpedp != player && dpedp2 != player)
                 {
                     KITT.AddBlip();
                     Blip test = Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, KITT);
