@@ -251,15 +251,15 @@ namespace KittVehicle
                     // The occupants, position, rotation, velocity and radio must be captured
                     // before the old vehicle is deleted. After the Delete their seats no longer
                     // exist.
-                    Ped driverOne = null;
+                    Ped driver = null;
                     if (KITT.GetPedOnSeat(VehicleSeat.Driver) != null)
                     {
-                        driverOne = KITT.GetPedOnSeat(VehicleSeat.Driver);
+                        driver = KITT.GetPedOnSeat(VehicleSeat.Driver);
                     }
-                    Ped driverTwo = null;
+                    Ped passenger = null;
                     if (KITT.GetPedOnSeat(VehicleSeat.Passenger) != null)
                     {
-                        driverTwo = KITT.GetPedOnSeat(VehicleSeat.Passenger);
+                        passenger = KITT.GetPedOnSeat(VehicleSeat.Passenger);
                     }
                     // From here on KITT refers to a new vehicle. The blip, props and every mod
                     // have to be applied again.
@@ -297,16 +297,16 @@ namespace KittVehicle
                     // the same station.
                     Game.RadioStation = currentRadio;
 
-                    if (driverOne != null)
+                    if (driver != null)
                     {
                         // The driver's current tasks are cleared first so the warp into the new
                         // seat is not overridden.
-                        driverOne.Task.ClearAllImmediately();
-                        driverOne.Task.WarpIntoVehicle(KITT, VehicleSeat.Driver);
+                        driver.Task.ClearAllImmediately();
+                        driver.Task.WarpIntoVehicle(KITT, VehicleSeat.Driver);
                     }
-                    if (driverTwo != null)
+                    if (passenger != null)
                     {
-                        driverTwo.Task.WarpIntoVehicle(KITT, VehicleSeat.Passenger);
+                        passenger.Task.WarpIntoVehicle(KITT, VehicleSeat.Passenger);
                     }
 
                     // Velocity is restored only after the occupants are warped in, so the swap

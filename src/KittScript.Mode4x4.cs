@@ -92,23 +92,23 @@ namespace KittVehicle
                 ScannerInitial = false;
                 // Velocity, position, rotation and radio station are captured before the delete,
                 // because KITT no longer refers to a live vehicle afterwards.
-                var decor = KITT.Velocity;
+                var vel = KITT.Velocity;
                 var pos = KITT.Position;
-                var ofs = KITT.Rotation;
+                var rot = KITT.Rotation;
                 var radio = Game.RadioStation;
 
 
                 // Occupants are captured before the delete so they can be warped into the new
                 // vehicle.
-                Ped dpedp = null;
+                Ped driver = null;
                 if (KITT.GetPedOnSeat(VehicleSeat.Driver) != null)
                 {
-                    dpedp = KITT.GetPedOnSeat(VehicleSeat.Driver);
+                    driver = KITT.GetPedOnSeat(VehicleSeat.Driver);
                 }
-                Ped dpedp2 = null;
+                Ped passenger = null;
                 if (KITT.GetPedOnSeat(VehicleSeat.Passenger) != null)
                 {
-                    dpedp2 = KITT.GetPedOnSeat(VehicleSeat.Passenger);
+                    passenger = KITT.GetPedOnSeat(VehicleSeat.Passenger);
                 }
 
 
@@ -149,36 +149,36 @@ namespace KittVehicle
 
                 // The blip is added only when the player is not one of the occupants that are
                 // warped into the new car below.
-                if (dpedp != player && dpedp2 != player)
+                if (driver != player && passenger != player)
                 {
                     KITT.AddBlip();
-                    Blip test = Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, KITT);
-                    Function.Call(Hash.SET_BLIP_SPRITE, test, 225);
-                    test.Color = BlipColor.Red;
+                    Blip blip = Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, KITT);
+                    Function.Call(Hash.SET_BLIP_SPRITE, blip, 225);
+                    blip.Color = BlipColor.Red;
                     hasBlib = true;
                 }
 
                 // Rotation is applied before velocity and the warps, so the saved velocity is
                 // applied along the restored heading.
-                KITT.Rotation = ofs;
+                KITT.Rotation = rot;
                 KITT.EngineRunning = true;
                 Game.RadioStation = radio;
 
-                if (dpedp != null)
+                if (driver != null)
                 {
                     // Clearing the driver's tasks first lets the warp take effect immediately,
                     // instead of waiting behind an exit or enter animation.
-                    dpedp.Task.ClearAllImmediately();
-                    dpedp.Task.WarpIntoVehicle(KITT, VehicleSeat.Driver);
+                    driver.Task.ClearAllImmediately();
+                    driver.Task.WarpIntoVehicle(KITT, VehicleSeat.Driver);
                 }
-                if (dpedp2 != null)
+                if (passenger != null)
                 {
-                    dpedp2.Task.WarpIntoVehicle(KITT, VehicleSeat.Passenger);
+                    passenger.Task.WarpIntoVehicle(KITT, VehicleSeat.Passenger);
                 }
 
                 // Velocity is restored after the occupants are warped in, so the new car keeps its
                 // speed.
-                KITT.Velocity = decor;
+                KITT.Velocity = vel;
                 // A mod kit must be set before SET_VEHICLE_MOD and TOGGLE_VEHICLE_MOD calls take
                 // effect.
                 Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT, 0);
@@ -222,22 +222,22 @@ namespace KittVehicle
                 oldschoolMode = false;
                 policeMode = false;
 
-                var decor = KITT.Velocity;
+                var vel = KITT.Velocity;
                 var pos = KITT.Position;
-                var ofs = KITT.Rotation;
+                var rot = KITT.Rotation;
                 var radio = Game.RadioStation;
 
 
 
-                Ped dpedp = null;
+                Ped driver = null;
                 if (KITT.GetPedOnSeat(VehicleSeat.Driver) != null)
                 {
-                    dpedp = KITT.GetPedOnSeat(VehicleSeat.Driver);
+                    driver = KITT.GetPedOnSeat(VehicleSeat.Driver);
                 }
-                Ped dpedp2 = null;
+                Ped passenger = null;
                 if (KITT.GetPedOnSeat(VehicleSeat.Passenger) != null)
                 {
-                    dpedp2 = KITT.GetPedOnSeat(VehicleSeat.Passenger);
+                    passenger = KITT.GetPedOnSeat(VehicleSeat.Passenger);
                 }
 
                 KITT.Delete();
@@ -266,21 +266,21 @@ namespace KittVehicle
                 KITT.IsDriveable = true;
 
                 KITT.AddBlip();
-                KITT.Rotation = ofs;
+                KITT.Rotation = rot;
                 KITT.EngineRunning = true;
                 Game.RadioStation = radio;
 
-                if (dpedp != null)
+                if (driver != null)
                 {
-                    dpedp.Task.ClearAllImmediately();
-                    dpedp.Task.WarpIntoVehicle(KITT, VehicleSeat.Driver);
+                    driver.Task.ClearAllImmediately();
+                    driver.Task.WarpIntoVehicle(KITT, VehicleSeat.Driver);
                 }
-                if (dpedp2 != null)
+                if (passenger != null)
                 {
-                    dpedp2.Task.WarpIntoVehicle(KITT, VehicleSeat.Passenger);
+                    passenger.Task.WarpIntoVehicle(KITT, VehicleSeat.Passenger);
                 }
 
-                KITT.Velocity = decor;
+                KITT.Velocity = vel;
                 Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT, 0);
                 Function.Call(Hash.SET_VEHICLE_WINDOW_TINT, KITT, 1);
                 Function.Call(Hash.TOGGLE_VEHICLE_MOD, KITT, 12, 4);

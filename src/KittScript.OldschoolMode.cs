@@ -87,15 +87,15 @@ namespace KittVehicle
 
 
 
-                Ped passenger = null;
+                Ped driver = null;
                 if (KITT.GetPedOnSeat(GTA.VehicleSeat.Driver) != null)
                 {
-                    passenger = KITT.GetPedOnSeat(GTA.VehicleSeat.Driver);
+                    driver = KITT.GetPedOnSeat(GTA.VehicleSeat.Driver);
                 }
-                Ped passenger2 = null;
+                Ped passenger = null;
                 if (KITT.GetPedOnSeat(GTA.VehicleSeat.Passenger) != null)
                 {
-                    passenger2 = KITT.GetPedOnSeat(GTA.VehicleSeat.Passenger);
+                    passenger = KITT.GetPedOnSeat(GTA.VehicleSeat.Passenger);
                 }
                 // Deleting the car also removes its occupants from it, so both seats are read
                 // first and the peds are warped back in later.
@@ -123,14 +123,14 @@ namespace KittVehicle
 
                 // The map marker is added only when the player is not one of the occupants that are
                 // warped into the new car below.
-                if (passenger != player && passenger2 != player)
+                if (driver != player && passenger != player)
                 {
                     KITT.AddBlip();
-                    var blib = Function.Call<Blip>(GTA.Native.Hash.GET_BLIP_FROM_ENTITY, KITT);
+                    var blip = Function.Call<Blip>(GTA.Native.Hash.GET_BLIP_FROM_ENTITY, KITT);
                     // Sprite 225 and colour 1 are applied to the blip that was just attached to
                     // the car.
-                    Function.Call(GTA.Native.Hash.SET_BLIP_SPRITE, blib, 225);
-                    blib.Color = (BlipColor)1;
+                    Function.Call(GTA.Native.Hash.SET_BLIP_SPRITE, blip, 225);
+                    blip.Color = (BlipColor)1;
                     hasBlib = true;
                     
                 }
@@ -140,16 +140,16 @@ namespace KittVehicle
                 KITT.Rotation = rot;
                 KITT.EngineRunning = true;
                 Game.RadioStation = radio;
-                if (passenger != null)
+                if (driver != null)
                 {
                     // Only the driver has their tasks cleared first, so the warp into the seat is
                     // not overridden by an ongoing task.
-                    passenger.Task.ClearAllImmediately();
-                    passenger.Task.WarpIntoVehicle(KITT, GTA.VehicleSeat.Driver);
+                    driver.Task.ClearAllImmediately();
+                    driver.Task.WarpIntoVehicle(KITT, GTA.VehicleSeat.Driver);
                 }
-                if (passenger2 != null)
+                if (passenger != null)
                 {
-                    passenger2.Task.WarpIntoVehicle(KITT, GTA.VehicleSeat.Passenger);
+                    passenger.Task.WarpIntoVehicle(KITT, GTA.VehicleSeat.Passenger);
                 }
                 KITT.Velocity = vel;
                 // A mod kit must be set before any SET_VEHICLE_MOD or TOGGLE_VEHICLE_MOD call
@@ -207,15 +207,15 @@ namespace KittVehicle
 
 
 
-                Ped passenger = null;
+                Ped driver = null;
                 if (KITT.GetPedOnSeat(GTA.VehicleSeat.Driver) != null)
                 {
-                    passenger = KITT.GetPedOnSeat(GTA.VehicleSeat.Driver);
+                    driver = KITT.GetPedOnSeat(GTA.VehicleSeat.Driver);
                 }
-                Ped passenger2 = null;
+                Ped passenger = null;
                 if (KITT.GetPedOnSeat(GTA.VehicleSeat.Passenger) != null)
                 {
-                    passenger2 = KITT.GetPedOnSeat(GTA.VehicleSeat.Passenger);
+                    passenger = KITT.GetPedOnSeat(GTA.VehicleSeat.Passenger);
                 }
                 KITT.Delete();
 
@@ -245,14 +245,14 @@ namespace KittVehicle
                 KITT.Rotation = rot;
                 KITT.EngineRunning = true;
                 Game.RadioStation = radio;
+                if (driver != null)
+                {
+                    driver.Task.ClearAllImmediately();
+                    driver.Task.WarpIntoVehicle(KITT, GTA.VehicleSeat.Driver);
+                }
                 if (passenger != null)
                 {
-                    passenger.Task.ClearAllImmediately();
-                    passenger.Task.WarpIntoVehicle(KITT, GTA.VehicleSeat.Driver);
-                }
-                if (passenger2 != null)
-                {
-                    passenger2.Task.WarpIntoVehicle(KITT, GTA.VehicleSeat.Passenger);
+                    passenger.Task.WarpIntoVehicle(KITT, GTA.VehicleSeat.Passenger);
                 }
                 KITT.Velocity = vel;
 

@@ -66,9 +66,9 @@ namespace KittVehicle
             KITT.PlaceOnNextStreet();
             KITT.AddBlip();  //LIFE VERSION added blip!
             // The blip just added is fetched again by entity so its sprite and colour can be set.
-            Blip myLib = Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, KITT);
-            Function.Call(Hash.SET_BLIP_SPRITE, myLib, 225);
-            myLib.Color = BlipColor.Red;
+            Blip blip = Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, KITT);
+            Function.Call(Hash.SET_BLIP_SPRITE, blip, 225);
+            blip.Color = BlipColor.Red;
             // hasBlib records that this car now carries a blip.
             hasBlib = true;
             Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT, 0);
@@ -191,9 +191,9 @@ namespace KittVehicle
             KITT.PlaceOnNextStreet();
             KITT.PlaceOnNextStreet();
             KITT.AddBlip();  //LIFE VERSION added blip!
-            Blip myLib = Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, KITT);
-            Function.Call(Hash.SET_BLIP_SPRITE, myLib, 225);
-            myLib.Color = BlipColor.Red;
+            Blip blip = Function.Call<Blip>(Hash.GET_BLIP_FROM_ENTITY, KITT);
+            Function.Call(Hash.SET_BLIP_SPRITE, blip, 225);
+            blip.Color = BlipColor.Red;
             hasBlib = true;
             Function.Call(Hash.SET_VEHICLE_MOD_KIT, KITT, 0);
             Function.Call(Hash.SET_VEHICLE_WINDOW_TINT, KITT, 1);
@@ -371,8 +371,8 @@ namespace KittVehicle
         /// </summary>
         private bool findWaypoint()
         {
-            int _blipFlag = Function.Call<int>(Hash._GET_BLIP_INFO_ID_ITERATOR);//获取路径点标记ID
-            Blip b = Function.Call<Blip>(Hash.GET_FIRST_BLIP_INFO_ID, _blipFlag);
+            int blipIterator = Function.Call<int>(Hash._GET_BLIP_INFO_ID_ITERATOR);//获取路径点标记ID
+            Blip b = Function.Call<Blip>(Hash.GET_FIRST_BLIP_INFO_ID, blipIterator);
             while (Function.Call<bool>(Hash.DOES_BLIP_EXIST, b))
             {
                 if (Function.Call<int>(Hash.GET_BLIP_INFO_ID_TYPE, b) == 4)
@@ -382,7 +382,7 @@ namespace KittVehicle
                 }
                 // Moves to the next blip of the same sprite id. The loop ends once the game
                 // reports that no more blips exist.
-                b = Function.Call<Blip>(Hash.GET_NEXT_BLIP_INFO_ID, _blipFlag);
+                b = Function.Call<Blip>(Hash.GET_NEXT_BLIP_INFO_ID, blipIterator);
             }
             return false;
         }
