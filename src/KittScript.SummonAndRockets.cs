@@ -351,16 +351,16 @@ namespace KittVehicle
         public static Vector3 RotationToDirection(Vector3 Rotation)
         {
             // 0.0174532924 is pi/180, which converts degrees to radians.
-            float num = Rotation.Z * 0.0174532924f;
-            float num2 = Rotation.X * 0.0174532924f;
+            float heading = Rotation.Z * 0.0174532924f;
+            float pitch = Rotation.X * 0.0174532924f;
             // The horizontal part shrinks as pitch grows. Taking the absolute value keeps it from
             // flipping to the opposite heading when the pitch goes past 90 degrees.
-            float num3 = Math.Abs((float)Math.Cos((double)num2));
+            float horizontal = Math.Abs((float)Math.Cos(pitch));
             return new Vector3
             {
-                X = (float)(-(float)Math.Sin((double)num) * (double)num3),
-                Y = (float)((double)(float)Math.Cos((double)num) * (double)num3),
-                Z = (float)Math.Sin((double)num2)
+                X = -(float)Math.Sin(heading) * horizontal,
+                Y = (float)Math.Cos(heading) * horizontal,
+                Z = (float)Math.Sin(pitch)
             };
         }
 
