@@ -120,7 +120,7 @@ namespace KittVehicle
 
                 // Blocks this script, one frame at a time, until the model is loaded; if the model
                 // never loads, this loop does not end.
-                while (!(bool)Function.Call<bool>(Hash.HAS_MODEL_LOADED, new Model(VehicleHash.Sadler)))
+                while (!Function.Call<bool>(Hash.HAS_MODEL_LOADED, new Model(VehicleHash.Sadler)))
                 {
                     Script.Wait(0);
                 }
@@ -253,7 +253,7 @@ namespace KittVehicle
                 {
                     Function.Call(Hash.REQUEST_MODEL, new Model(VehicleHash.Dominator));
 
-                    while (!(bool)Function.Call<bool>(Hash.HAS_MODEL_LOADED, new Model(VehicleHash.Dominator)))
+                    while (!Function.Call<bool>(Hash.HAS_MODEL_LOADED, new Model(VehicleHash.Dominator)))
                     {
                         Script.Wait(0);
                     }

@@ -116,7 +116,7 @@ namespace KittVehicle
 
                 // The new car spawns 3 units above the old position, so it does not spawn into the
                 // ground. For example, a car at z = 30 reappears at z = 33 and then drops.
-                KITT = World.CreateVehicle((Model)GTA.Native.VehicleHash.SabreGT, pos + new Vector3(0, 0, 3));
+                KITT = World.CreateVehicle(GTA.Native.VehicleHash.SabreGT, pos + new Vector3(0, 0, 3));
                 KITT.IsDriveable = true;
 
 
@@ -231,9 +231,9 @@ namespace KittVehicle
                 }
 
                 if (DLC == true && DLCSetting == true)
-                    KITT = World.CreateVehicle((Model)"knight", pos);
+                    KITT = World.CreateVehicle("knight", pos);
                 else
-                    KITT = World.CreateVehicle((Model)"DOMINATOR", pos);
+                    KITT = World.CreateVehicle("DOMINATOR", pos);
 
                 ScannerInitial = false;
 

@@ -112,7 +112,7 @@ namespace KittVehicle
                 Function.Call((Hash)0x963D27A58DF860AC, new Model(VehicleHash.Police));
 
 
-                while (!Function.Call<bool>((Hash)0x98A4EB5D89A0C952, (int)new Model(VehicleHash.Police).Hash))
+                while (!Function.Call<bool>((Hash)0x98A4EB5D89A0C952, new Model(VehicleHash.Police).Hash))
                 {
                     Script.Wait(0);
                 }
@@ -292,7 +292,7 @@ namespace KittVehicle
 
                 Function.Call((Hash)0x963D27A58DF860AC, new Model(VehicleHash.Dominator));
 
-                while (!Function.Call<bool>((Hash)0x98A4EB5D89A0C952, (int)new Model(VehicleHash.Dominator).Hash))
+                while (!Function.Call<bool>((Hash)0x98A4EB5D89A0C952, new Model(VehicleHash.Dominator).Hash))
                 {
                     Script.Wait(0);
                 }

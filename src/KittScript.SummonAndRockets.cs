@@ -78,7 +78,7 @@ namespace KittVehicle
             Function.Call(Hash.SET_VEHICLE_NUMBER_PLATE_TEXT_INDEX, KITT, 2);
             Function.Call(Hash.SET_VEHICLE_EXTRA_COLOURS, KITT, 0, 0);
             Function.Call(Hash.SET_VEHICLE_EXTRA, KITT, 2, 0);
-            Function.Call(Hash.SET_VEHICLE_EXTRA, KITT, 3, (-1));
+            Function.Call(Hash.SET_VEHICLE_EXTRA, KITT, 3, -1);
             Function.Call(Hash.SET_VEHICLE_MOD, KITT, 11, 3);
             Function.Call(Hash.SET_VEHICLE_MOD, KITT, 12, 2);
             Function.Call(Hash.SET_VEHICLE_MOD, KITT, 13, 2);

@@ -36,8 +36,8 @@ namespace KittVehicle.Menu
             float resY = ((float)Size.Height / UI.HEIGHT);
             // The native draws centred on the point, so half the size is added to treat Position
             // as the top-left corner.
-            float posX = ((float)Position.X / UI.WIDTH) + resX * 0.5f;
-            float posY = ((float)Position.Y / UI.HEIGHT) + resY * 0.5f;
+            float posX = (Position.X / UI.WIDTH) + resX * 0.5f;
+            float posY = (Position.Y / UI.HEIGHT) + resY * 0.5f;
 
             Function.Call(Hash.DRAW_SPRITE, tDict, tName, posX, posY, resX, resY, 0f, Color.R, Color.G, Color.B, Color.A);
         }
