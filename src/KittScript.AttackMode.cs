@@ -275,10 +275,10 @@ namespace KittVehicle
                     }
                     else
                     {
-                        Function.Call(Hash.REQUEST_MODEL, new Model(80636076));
+                        Function.Call(Hash.REQUEST_MODEL, new Model(VehicleHash.Dominator));
                         // This blocks the script one frame at a time until the model is ready, and
                         // there is no timeout.
-                        while (!Function.Call<bool>(Hash.HAS_MODEL_LOADED, new Model(80636076)))
+                        while (!Function.Call<bool>(Hash.HAS_MODEL_LOADED, new Model(VehicleHash.Dominator)))
                         Script.Wait(0);
 
                         KITT = World.CreateVehicle("DOMINATOR", currentPosition);

@@ -185,7 +185,7 @@ namespace KittVehicle
                 Function.Call(Hash.SET_VEHICLE_WINDOW_TINT, KITT, 1);
                 Function.Call(Hash.TOGGLE_VEHICLE_MOD, KITT, 12, 4);
                 Function.Call(Hash.SET_VEHICLE_STRONG, KITT, true);
-                KITT.RimColor = (VehicleColor)119;
+                KITT.RimColor = VehicleColor.BrushedAluminium;
                 Function.Call(Hash.SET_VEHICLE_WHEEL_TYPE, KITT, 0);
                 Function.Call(Hash.SET_VEHICLE_MOD, KITT, 23, 7, false);
                 Function.Call(Hash.SET_VEHICLE_CUSTOM_PRIMARY_COLOUR, KITT, 0, 0, 0);
@@ -296,7 +296,7 @@ namespace KittVehicle
                 // Mod 23 is set to 15 here and then overwritten to 40 further down, so 40 is the
                 // value that stays.
                 Function.Call(Hash.SET_VEHICLE_MOD, KITT, 23, 15);
-                KITT.RimColor = (VehicleColor)119;
+                KITT.RimColor = VehicleColor.BrushedAluminium;
                 Function.Call(Hash.TOGGLE_VEHICLE_MOD, KITT, 18, true);
                 Function.Call(Hash.TOGGLE_VEHICLE_MOD, KITT, 22, true);
                 Function.Call(Hash.SET_VEHICLE_MOD, KITT, 23, 40);

@@ -127,10 +127,10 @@ namespace KittVehicle
                 {
                     KITT.AddBlip();
                     var blip = Function.Call<Blip>(GTA.Native.Hash.GET_BLIP_FROM_ENTITY, KITT);
-                    // Sprite 225 and colour 1 are applied to the blip that was just attached to
+                    // Sprite 225 and colour red are applied to the blip that was just attached to
                     // the car.
                     Function.Call(GTA.Native.Hash.SET_BLIP_SPRITE, blip, 225);
-                    blip.Color = (BlipColor)1;
+                    blip.Color = BlipColor.Red;
                     hasBlib = true;
                     
                 }
@@ -160,14 +160,14 @@ namespace KittVehicle
                 Function.Call(GTA.Native.Hash.TOGGLE_VEHICLE_MOD, KITT, 12, 4);
                 Function.Call((GTA.Native.Hash)0x3E8C8727991A8A0B, KITT, true);
 
-                KITT.RimColor = (VehicleColor)119;
+                KITT.RimColor = VehicleColor.BrushedAluminium;
                 // The wheel type is set before the FrontWheels mod, because the mod index is read
                 // within the current wheel type.
                 KITT.WheelType = VehicleWheelType.Muscle;
                 KITT.SetMod(VehicleMod.FrontWheels, 3, false);
                 KITT.PrimaryColor = (VehicleColor)63;
-                KITT.SecondaryColor = (VehicleColor)0;
-                KITT.PearlescentColor = (VehicleColor)0;
+                KITT.SecondaryColor = VehicleColor.MetallicBlack;
+                KITT.PearlescentColor = VehicleColor.MetallicBlack;
 
                 Function.Call(GTA.Native.Hash.TOGGLE_VEHICLE_MOD, KITT, 18, true);
                 Function.Call(GTA.Native.Hash.TOGGLE_VEHICLE_MOD, KITT, 22, true);
@@ -278,7 +278,7 @@ namespace KittVehicle
                 Function.Call(GTA.Native.Hash.SET_VEHICLE_MOD, KITT, 23, 15);
 
 
-                KITT.RimColor = (VehicleColor)119;
+                KITT.RimColor = VehicleColor.BrushedAluminium;
 
 
 

@@ -9,7 +9,7 @@ using GTA.Native;
 
 namespace GTA
 {
-    public enum VehicleColor { MetallicSilver = 4, BrushedSteel = 117, BrushedAluminium = 119, Chrome = 120 }
+    public enum VehicleColor { MetallicBlack = 0, MetallicSilver = 4, BrushedSteel = 117, BrushedAluminium = 119, Chrome = 120 }
     public enum BlipColor { White = 0, Red = 1 }
     public enum VehicleSeat { Driver = -1, Passenger = 0 }
     public enum VehicleMod { Spoilers = 0, FrontBumper = 1, RearBumper = 2, SideSkirt = 3, Exhaust = 4, Grille = 6, Hood = 7, FrontWheels = 23 }
